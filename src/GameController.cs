@@ -142,8 +142,7 @@ public class GameController : MonoBehaviour {
 			RaycastHit2D[] hits = Physics2D.RaycastAll(ray, Vector2.zero);
 			foreach (RaycastHit2D hit in hits){
 				if (hit.collider != null){
-					// Game-over box buttons are tested before the _showGameOver check and take
-					// priority over the other buttons.
+					// Game-over box buttons are tested first and take priority over the other buttons.
 					if(hit.collider.gameObject == overReplayButton){
 						_overRepayPressed = true;
 						overReplayText.GetComponent<TextMesh>().color =  REPLAY_PRESS;
@@ -153,7 +152,6 @@ public class GameController : MonoBehaviour {
 						overMainMenuText.GetComponent<TextMesh>().color = REPLAY_PRESS;
 						return;
 					}
-					if(_showGameOver == false){
 						if(hit.collider.gameObject == replayButton){
 							_restartPressed = true;
 							replayButton.renderer.material.SetColor("_EmisColor", REPLAY_PRESS);
@@ -171,7 +169,6 @@ public class GameController : MonoBehaviour {
 							backButton.renderer.material.SetColor("_EmisColor", REPLAY_PRESS);
 							return;
 						}
-					}
 				}
 			}
 			// A press that hits no button starts a swipe.
@@ -327,6 +324,7 @@ public class GameController : MonoBehaviour {
 		yield return new WaitForSeconds(1);
 		AdmobUtils.showInterstitial ();
 		gameOverBox.SetActive (true);
+		gameOverBox.GetComponent<GameOverController> ().setStart (true);
 		SoundSettings.play (gameOverSound);
 	}
 	

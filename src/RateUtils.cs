@@ -33,5 +33,6 @@ public class RateUtils
 
     public static void OtherGames()
     {
+        Application.OpenURL(OtherGamesUrl);
     }
 }

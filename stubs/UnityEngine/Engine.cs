@@ -77,7 +77,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Behaviours())
             {
                 if (!b.gameObject.inScene || !b.gameObject.activeInHierarchy) continue;
-                if (!b.awoken) { b.awoken = true; Send(b, "Awake"); }
+                Awake(b);
                 if (!b.started) { b.started = true; Send(b, "Start"); }
                 Send(b, "Update");
             }
@@ -121,11 +121,14 @@ namespace UnityEngine
         private static void Wake(GameObject go)
         {
             if (!go.activeInHierarchy) return;
-            foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>().Where(b => !b.awoken))
-            {
-                b.awoken = true;
-                Send(b, "Awake");
-            }
+            foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>()) Awake(b);
+        }
+
+        private static void Awake(MonoBehaviour b)
+        {
+            if (b.awoken) return;
+            b.awoken = true;
+            Send(b, "Awake");
         }
 
         /// <summary>Calls a script's message method, found by name as Unity does; an exception is logged.</summary>

@@ -94,6 +94,9 @@ public class AdmobUtils {
 	}
 
 	public static void loadInterstitial(){
+		if(interstitial != null){
+			interstitial.Destroy();
+		}
 		interstitial = new InterstitialAd ("YOUR_INTERSTITIAL_AD_UNIT_ID");
 		AdRequest request = new AdRequest.Builder ().Build ();
 		interstitial.LoadAd(request);

@@ -43,6 +43,7 @@ public class CrossPromotionController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (Input.GetMouseButtonDown(0)) {
+			selectedObj = null;
 			Vector3 touchPosWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			
 			RaycastHit2D[] hitInfos = Physics2D.RaycastAll(touchPosWorld, Vector2.zero);
@@ -122,9 +123,9 @@ public class CrossPromotionController : MonoBehaviour {
 				
 				Debug.Log(ta.text);
 				
-				char[] delimiterChars = {' ', '\t','\n'};
+				char[] delimiterChars = {' ', '\t','\n', '\r'};
 				
-				string[] urls = ta.text.Trim().Split(delimiterChars);
+				string[] urls = ta.text.Trim().Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
 				
 				if(urls.Length > 0) {
 					iconUrl1 = urls[0].Trim();

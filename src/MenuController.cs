@@ -62,6 +62,7 @@ public class MenuController : MonoBehaviour {
 		}
 	
 		if (Input.GetMouseButtonDown (0)) {
+			selectedObj = null;
 			Vector3 touchPosWorld = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 			RaycastHit2D[] hitInfos = Physics2D.RaycastAll (touchPosWorld, Vector2.zero);
 			

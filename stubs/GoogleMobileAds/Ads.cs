@@ -49,6 +49,8 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request) { loaded = true; }
         public bool IsLoaded() { return loaded; }
+        /// <summary>Releases the ad: it is no longer loaded and calls no handler.</summary>
+        public void Destroy() { loaded = false; OnAdClosed = null; }
 
         public void Show()
         {

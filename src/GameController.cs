@@ -43,13 +43,13 @@ public class GameController : MonoBehaviour {
 	public GameObject overReplayText;
 	public GameObject overMainMenuText;
 	private Vector3 startTouch;
-	private GameObject[,] _list;
+	private GameObject[,] _tileObjects;
 	private bool _restartPressed;
 	private bool _undoPressed;
-	private bool _overRepayPressed;
+	private bool _overReplayPressed;
 	private bool _overMainMenuPressed;
 	private bool _backPressed;
-	private bool _moseDown;
+	private bool _mouseDown;
 	private bool _restartDialogClosed;
 	private bool _exitDialogClosed;
 	private bool _showGameOver;
@@ -64,7 +64,7 @@ public class GameController : MonoBehaviour {
 		_restartPressed = false;
 		_undoPressed = false;
 		_backPressed = false;
-		_overRepayPressed = false;
+		_overReplayPressed = false;
 		_overMainMenuPressed = false;
 		gameManager = new GameManager (4);
 		undoList = new ArrayList ();
@@ -86,7 +86,7 @@ public class GameController : MonoBehaviour {
 		swipe = audioSources [1];
 		gameOverSound = audioSources [2];
 
-		_list = new GameObject[gameManager.size, gameManager.size];
+		_tileObjects = new GameObject[gameManager.size, gameManager.size];
 		boardSize = board.renderer.bounds.size;
 		// Board width minus size+1 gaps, split over size tiles. A board 5 wide with size 4 gives
 		// (5 - 5*0.21)/4 = 0.9875.
@@ -144,7 +144,7 @@ public class GameController : MonoBehaviour {
 				if (hit.collider != null){
 					// Game-over box buttons are tested first and take priority over the other buttons.
 					if(hit.collider.gameObject == overReplayButton){
-						_overRepayPressed = true;
+						_overReplayPressed = true;
 						overReplayText.GetComponent<TextMesh>().color =  REPLAY_PRESS;
 						return;
 					}else if(hit.collider.gameObject == overMainMenuButton){
@@ -174,13 +174,13 @@ public class GameController : MonoBehaviour {
 			// A press that hits no button starts a swipe.
 			startTouch = Input.mousePosition;
 			
-			_moseDown = true;
+			_mouseDown = true;
 		} else if (Input.GetMouseButtonUp(0)) {
 			if (restartDialog.activeSelf == true || exitDialog.activeSelf == true) {
 				return;
 			}
-			if(_overRepayPressed){
-				_overRepayPressed = false;
+			if(_overReplayPressed){
+				_overReplayPressed = false;
 				overReplayText.GetComponent<TextMesh>().color =  Color.white;
 				SoundSettings.play(buttonClick);
 				restartOnGameOver();
@@ -231,16 +231,16 @@ public class GameController : MonoBehaviour {
 				return;
 			}
 			
-			if(_moseDown == false){
+			if(_mouseDown == false){
 				return ;
 			}
 			
-			// Releases during the 0.12 s redraw delay are dropped without clearing _moseDown.
+			// Releases during the 0.12 s redraw delay are dropped without clearing _mouseDown.
 			if (_isdrawing) {
 				return ;
 			}
 			
-			_moseDown = false;
+			_mouseDown = false;
 			float deltax = (Input.mousePosition - startTouch).x;
 			float deltaxabs = Mathf.Abs(deltax);
 			float deltay = (Input.mousePosition - startTouch).y;
@@ -248,23 +248,23 @@ public class GameController : MonoBehaviour {
 			// Swipes of 40 px or less on both axes are ignored. Directions are right 1, left 3, up
 			// 2 and down 0; a delta of (-60, 20) gives 3.
 			if(Mathf.Max(deltaxabs,deltayabs) > 40){
-				int rs = deltaxabs > deltayabs ? deltax > 0 ? 1:3:deltay > 0 ? 2:0;
+				int direction = deltaxabs > deltayabs ? deltax > 0 ? 1:3:deltay > 0 ? 2:0;
 				
 				// The snapshot is taken before the move and kept only if the move changed the
 				// board.
-				GameManager orginal = gameManager.clone();
-				gameManager.move(rs);
+				GameManager original = gameManager.clone();
+				gameManager.move(direction);
 				
-				if(gameManager.canMoved){
+				if(gameManager.moved){
 					SoundSettings.play(swipe);
-					addToUndo(orginal);
+					addToUndo(original);
 				}
 				// If nothing moved or merged, redraw at once. Otherwise animate, then redraw after
 				// 0.12 s.
-				if(!moveTiles(rs)) {
+				if(!moveTiles(direction)) {
 					draw();
 				} else {
-					StartCoroutine(SpawnWaves());
+					StartCoroutine(drawAfterMove());
 				}
 			}
 		}
@@ -341,31 +341,31 @@ public class GameController : MonoBehaviour {
 				float px = PADDING * (x + 1) + tileSize * x + tileSize / 2 - boardSize.x / 2;
 				float py = PADDING * (y + 1) + tileSize * y + tileSize / 2 - boardSize.y / 2;
 				
-				GameObject prefab;
+				GameObject tileObject;
 				
 				if (t != null) {
 					// Numbered tiles use z -2, separate from the empty tiles at -1.
-					prefab = (GameObject)Instantiate(tilePrefab, new Vector3 (px, py, -2), tilePrefab.transform.rotation);
-					prefab.renderer.material.SetColor("_EmisColor", getColor(t.value));
-					GameObject number = prefab.transform.Find("Number").gameObject;
+					tileObject = (GameObject)Instantiate(tilePrefab, new Vector3 (px, py, -2), tilePrefab.transform.rotation);
+					tileObject.renderer.material.SetColor("_EmisColor", getColor(t.value));
+					GameObject number = tileObject.transform.Find("Number").gameObject;
 					number.GetComponent<TextMesh>().fontSize = getFontSize(t.value);
 					number.GetComponent<TextMesh>().text = "" + t.value;
 					number.GetComponent<TextMesh>().color = getTextColor(t.value);
 					
 					if(t.mergedFrom != null){
-						TileController tc = prefab.GetComponent<TileController>();
+						TileController tc = tileObject.GetComponent<TileController>();
 						tc.setMerged();
 					}
 					
 					// Marks the newly spawned tile for its growth effect.
 					if(t.x == gameManager.newTilePosition.x && t.y == gameManager.newTilePosition.y){
-						TileController tc = prefab.GetComponent<TileController>();
-						tc.setGrowl();
+						TileController tc = tileObject.GetComponent<TileController>();
+						tc.setGrow();
 					}
 				} else {
-					prefab = (GameObject)Instantiate(nullTilePrefab, new Vector3 (px, py, -1), nullTilePrefab.transform.rotation);
+					tileObject = (GameObject)Instantiate(nullTilePrefab, new Vector3 (px, py, -1), nullTilePrefab.transform.rotation);
 				}
-				_list[x,y] = prefab;
+				_tileObjects[x,y] = tileObject;
 			}
 		}
 		
@@ -385,11 +385,10 @@ public class GameController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Must run before draw. It animates the objects still in _list at their old positions toward
-	/// the tiles' new cells. It returns true if any tile moved or merged.
+	/// Must run before draw. It animates the objects still in _tileObjects at their old positions
+	/// toward the tiles' new cells. It returns true if any tile moved or merged.
 	/// </summary>
 	private bool moveTiles(int direction){
-		ArrayList animateList = new ArrayList ();
 		bool ret = false;
 		for (int x = 0; x < gameManager.size; x++) {	
 			for(int y = 0; y < gameManager.size; y++){
@@ -403,24 +402,24 @@ public class GameController : MonoBehaviour {
 						if(t.mergedFrom != null){
 							// A merged tile animates both source objects from their previous cells
 							// into the target cell.
-							Vector2 mp1 = new Vector2(t.mergedFrom[0].previousPosition.x, t.mergedFrom[0].previousPosition.y);
+							Vector2 mp1 = t.mergedFrom[0].previousPosition;
 							float px1 = PADDING * (mp1.x + 1) + tileSize * mp1.x + tileSize / 2 - boardSize.x / 2;
 							float py1 = PADDING * (mp1.y + 1) + tileSize * mp1.y + tileSize / 2 - boardSize.y / 2;
-							GameObject prefab1 = (GameObject)_list[(int)mp1.x,(int)mp1.y];
-							TileController tc1 = prefab1.GetComponent<TileController>();
+							GameObject tileObject1 = _tileObjects[(int)mp1.x,(int)mp1.y];
+							TileController tc1 = tileObject1.GetComponent<TileController>();
 							tc1.setMove(new Vector3(px1, py1, -1), new Vector3(px, py, -1), gameManager.getVector(direction));
-							Vector2 mp2 = new Vector2(t.mergedFrom[1].previousPosition.x, t.mergedFrom[1].previousPosition.y);
+							Vector2 mp2 = t.mergedFrom[1].previousPosition;
 							float px2 = PADDING * (mp2.x + 1) + tileSize * mp2.x + tileSize / 2 - boardSize.x / 2;
 							float py2 = PADDING * (mp2.y + 1) + tileSize * mp2.y + tileSize / 2 - boardSize.y / 2;
-							GameObject prefab2 = (GameObject)_list[(int)mp2.x,(int)mp2.y];
-							TileController tc2 = prefab2.GetComponent<TileController>();
+							GameObject tileObject2 = _tileObjects[(int)mp2.x,(int)mp2.y];
+							TileController tc2 = tileObject2.GetComponent<TileController>();
 							tc2.setMove(new Vector3(px2, py2, -1), new Vector3(px, py, -1), gameManager.getVector(direction));
 						}else if(t.previousPosition.x != -1){
 							Vector2 mp = t.previousPosition;
 							float px1 = PADDING * (mp.x + 1) + tileSize * mp.x + tileSize / 2 - boardSize.x / 2;
 							float py1 = PADDING * (mp.y + 1) + tileSize * mp.y + tileSize / 2 - boardSize.y / 2;
-							GameObject prefab = (GameObject)_list[(int)mp.x,(int)mp.y];
-							TileController tc = prefab.GetComponent<TileController>();
+							GameObject tileObject = _tileObjects[(int)mp.x,(int)mp.y];
+							TileController tc = tileObject.GetComponent<TileController>();
 							tc.setMove(new Vector3(px1, py1, -1), new Vector3(px, py, -1), gameManager.getVector(direction));
 						}
 					}
@@ -430,7 +429,7 @@ public class GameController : MonoBehaviour {
 		return ret;
 	}
 
-	IEnumerator SpawnWaves() {
+	IEnumerator drawAfterMove() {
 		_isdrawing = true;
 		
 		yield return new WaitForSeconds(0.12F);
@@ -441,17 +440,15 @@ public class GameController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Built once and not kept in _list, so clearTiles never destroys these.
+	/// Built once and not kept in _tileObjects, so clearTiles never destroys these.
 	/// </summary>
 	private void drawBoardBackground(){
 		for (int x = 0; x < gameManager.size; x++) {	
 			for(int y = 0; y < gameManager.size; y++){
-				Tile t = gameManager.grid.cells[x,y];
-				
 				float px = PADDING * (x + 1) + tileSize * x + tileSize / 2 - boardSize.x / 2;
 				float py = PADDING * (y + 1) + tileSize * y + tileSize / 2 - boardSize.y / 2;
 				
-				GameObject prefab = (GameObject)Instantiate(nullTilePrefab, new Vector3 (px, py, -1), nullTilePrefab.transform.rotation);
+				Instantiate(nullTilePrefab, new Vector3 (px, py, -1), nullTilePrefab.transform.rotation);
 			}
 		}
 	}
@@ -459,8 +456,8 @@ public class GameController : MonoBehaviour {
 	private void clearTiles(){
 		for (int x = 0; x < gameManager.size; x++) {
 			for(int y = 0; y < gameManager.size; y++){
-				Destroy(_list[x,y]);
-				_list[x,y] = null;
+				Destroy(_tileObjects[x,y]);
+				_tileObjects[x,y] = null;
 			}
 		}
 	}

@@ -19,7 +19,7 @@ public class GameManager
     private int _maxValue;
     private int _nextValue;
     private int _moves;
-    private bool _canMoved;
+    private bool _moved;
     private Vector2 _newTilePosition;
 
     /**
@@ -47,7 +47,7 @@ public class GameManager
         _maxValue = 0;
         _moves = 0;
         _over = false;
-        _canMoved = true;
+        _moved = true;
         _won = false;
         // This value is drawn again in addStartTiles once the 1 and 2 are placed, so that sub()
         // counts them.
@@ -210,7 +210,7 @@ public class GameManager
         Vector2 vector = getVector(direction);
         ArrayList[] traversals = buildTraversals(vector);
         // Set to true only when some tile ends in a different cell than it started.
-        _canMoved = false;
+        _moved = false;
         prepareTiles();
 
         // Start traversing which tile that is Available and which tile is occupied.
@@ -275,13 +275,13 @@ public class GameManager
                     if (!positionsEqual(cell, tile))
                     {
                         // A merge also counts, since the tile now sits at farthest[1].
-                        _canMoved = true;
+                        _moved = true;
                     }
                 }
             }
         }
 
-        if (_canMoved)
+        if (_moved)
         {
             // Only a move that changed the board adds a tile and counts toward moves.
             addNextTile(); // ADD a NEW TILE
@@ -500,10 +500,10 @@ public class GameManager
         set { _newTilePosition = value; }
     }
 
-    public bool canMoved
+    public bool moved
     {
-        get { return _canMoved; }
-        set { _canMoved = value; }
+        get { return _moved; }
+        set { _moved = value; }
     }
 
     public void updateMaxValue()
@@ -535,7 +535,7 @@ public class GameManager
             maxValue = maxValue,
             moves = moves,
             over = over,
-            canMoved = canMoved,
+            moved = moved,
             won = won,
             nextValue = nextValue,
             startTiles = startTiles,

@@ -74,11 +74,11 @@ public class Tile
         if (mergedFrom != null)
         {
             Tile[] mergedFromClone = new Tile[mergedFrom.Length];
-            for (int x = 0; x < mergedFrom.Length; x++)
+            for (int i = 0; i < mergedFrom.Length; i++)
             {
                 // Merge sources are cloned recursively, so the copy shares no Tile objects with
                 // the original.
-                mergedFromClone[x] = mergedFrom[x].clone();
+                mergedFromClone[i] = mergedFrom[i].clone();
             }
 
             tile.mergedFrom = mergedFromClone;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TileController : MonoBehaviour {
 
-	private bool growl;
+	private bool grow;
 	private bool merged;
 	private bool moved;
 	private bool moveDone;
@@ -20,13 +20,13 @@ public class TileController : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if(growl) {
+		if(grow) {
 			if(transform.localScale.x < NORMAL_SCALE) {
 				Vector3 scl = transform.localScale;
 				transform.localScale = new Vector3(scl.x + Time.deltaTime * 2.5f, scl.y + Time.deltaTime * 2.6f, 1f);
 			} else {
 				transform.localScale = new Vector3(NORMAL_SCALE, NORMAL_SCALE, 1f);
-				growl=false;
+				grow=false;
 			}
 		}
 
@@ -97,9 +97,9 @@ public class TileController : MonoBehaviour {
 
 	}
 	
-	public void setGrowl() {
+	public void setGrow() {
 		transform.localScale = new Vector3(0.2f, 0.2f, 1f);
-		growl = true;
+		grow = true;
 	}
 
 	public void setMerged() {

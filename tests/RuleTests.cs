@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, through GameManager and Grid.</summary>
+/// <summary>The game rules, through GameManager and Grid.</summary>
 public class RuleTests
 {
     private const int Up = 0, Right = 1, Left = 3;
@@ -60,7 +60,7 @@ public class RuleTests
     {
         GameManager game = Game(0, 0, 1, 0, 1, 3);
         game.move(Left);
-        Assert.False(game.canMoved);
+        Assert.False(game.moved);
         Assert.Equal(0, game.moves);
         Assert.Equal(2, Values(game).Length);
 

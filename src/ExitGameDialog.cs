@@ -11,25 +11,23 @@ public class ExitGameDialog : MonoBehaviour {
 
 	void OnGUI () {  
 		GUI.skin.window.fontSize = fontSize;
-		// dialogHeight becomes the rect width (4/5 of screen width) and dialogWidth its height (a
-		// quarter of screen height). The window is centred on screen.
-		float dialogHeight = Screen.width * 4f / 5f;
-		float dialogWidth = Screen.height / 4f;
-		float dialogX = Screen.width/2f - dialogHeight/2;
-		float dialogY = Screen.height/2f - dialogWidth/2;
+		// The window is 4/5 of the screen width and a quarter of its height, centred on screen.
+		float dialogWidth = Screen.width * 4f / 5f;
+		float dialogHeight = Screen.height / 4f;
+		float dialogX = Screen.width/2f - dialogWidth/2;
+		float dialogY = Screen.height/2f - dialogHeight/2;
 		// windowRect keeps the drawn rect so doMyWindow can size its controls from it.
-		windowRect = GUI.ModalWindow (100, new Rect (dialogX, dialogY, dialogHeight, dialogWidth), doMyWindow, string.Empty);  
+		windowRect = GUI.ModalWindow (100, new Rect (dialogX, dialogY, dialogWidth, dialogHeight), doMyWindow, string.Empty);  
 	}  
 
 	void doMyWindow(int windowId) {
 		// This is the shared skin label style, so the alignment and size set here also apply to
 		// other labels drawn with this skin.
-		GUIStyle buttonStyle = GUI.skin.label;
-		buttonStyle.alignment = TextAnchor.MiddleCenter;
+		GUIStyle labelStyle = GUI.skin.label;
+		labelStyle.alignment = TextAnchor.MiddleCenter;
 
-		int fontsz = fontSize;
-		GUI.skin.button.fontSize = fontsz;
-		buttonStyle.fontSize = fontsz;
+		GUI.skin.button.fontSize = fontSize;
+		labelStyle.fontSize = fontSize;
 		
 		float buttonWidth = windowRect.width / 3.5f;
 		float buttonHeight = windowRect.height / 3.5f;
@@ -42,15 +40,15 @@ public class ExitGameDialog : MonoBehaviour {
 		if (GUI.Button (new Rect (xPosition, yPosition, buttonWidth, buttonHeight), "YES")) {
 			// The ad counter is updated before the scene reload.
 			AdmobUtils.showInterstitialByPlayCount();
-			GameController sc = gameController.GetComponent<GameController>();
-			sc.closeExitDialog();
+			GameController gc = gameController.GetComponent<GameController>();
+			gc.closeExitDialog();
 			Application.LoadLevel(0);
 		}
 		
 		xPosition = windowRect.width/2 + buttonWidth * 0.25f;
 		if (GUI.Button (new Rect (xPosition, yPosition, buttonWidth, buttonHeight), "NO")) {
-			GameController sc = gameController.GetComponent<GameController>();
-			sc.closeExitDialog();
+			GameController gc = gameController.GetComponent<GameController>();
+			gc.closeExitDialog();
 		}
 
 		buttonWidth = windowRect.width * 2.3f / 3;

@@ -148,7 +148,7 @@ public class MenuController : MonoBehaviour {
 		sound.GetComponent<SpriteRenderer> ().sprite = s;
 	}
 
-	public void OnExitDialogCancleClick() {
+	public void OnExitDialogCancelClick() {
 		exitDialog.SetActive(false);
 	}
 

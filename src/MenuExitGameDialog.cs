@@ -20,9 +20,8 @@ public class MenuExitGameDialog : MonoBehaviour {
 	void doMyWindow(int windowId) {
 		//set font size
 		GUIStyle label = GUI.skin.label;
-		int size = fontSize;
-		GUI.skin.button.fontSize = size;
-		label.fontSize = size;
+		GUI.skin.button.fontSize = fontSize;
+		label.fontSize = fontSize;
 	
 		//set label align center
 		GUI.skin.label.alignment = TextAnchor.MiddleCenter;
@@ -36,7 +35,7 @@ public class MenuExitGameDialog : MonoBehaviour {
 		float buttonPosY = windowRect.height - buttonHeight * 11f / 10f;
 		if(GUI.Button(new Rect(buttonPosX, buttonPosY, buttonWidth, buttonHeight), "CANCEL")) {
 			MenuController menu = menuController.GetComponent<MenuController>();
-			menu.OnExitDialogCancleClick();
+			menu.OnExitDialogCancelClick();
 		}
 		
 		//EXIT button

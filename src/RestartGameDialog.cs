@@ -20,9 +20,8 @@ public class RestartGameDialog : MonoBehaviour {
 	void doMyWindow(int windowId) {
 		//set font size
 		GUIStyle label = GUI.skin.label;
-		int size = fontSize;
-		GUI.skin.button.fontSize = size;
-		label.fontSize = size;
+		GUI.skin.button.fontSize = fontSize;
+		label.fontSize = fontSize;
 		
 		//set label align center
 		GUI.skin.label.alignment = TextAnchor.MiddleCenter;

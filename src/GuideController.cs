@@ -5,7 +5,7 @@ public class GuideController : MonoBehaviour {
 	public Color REPLAY_PRESS = new Color(0.80784315f, 0.29411766f, 0.10980392f, 1f);
 	private GameObject backButton;
 	private AudioSource Audio;
-	private bool _restartPressed;
+	private bool _backPressed;
 
 
 	// Use this for initialization
@@ -25,13 +25,13 @@ public class GuideController : MonoBehaviour {
 		}
 
 		if(Input.GetMouseButtonDown(0)) {
-			if(insideReplayButton()) {
-				_restartPressed = true;
+			if(insideBackButton()) {
+				_backPressed = true;
 				backButton.renderer.material.SetColor("_EmisColor", REPLAY_PRESS);
 			}
 		} else if (Input.GetMouseButtonUp(0)) {
-			if(_restartPressed) {
-				_restartPressed = false;
+			if(_backPressed) {
+				_backPressed = false;
 				backButton.renderer.material.SetColor("_EmisColor", REPLAY_NORMAL);
 				
 				Audio.Play ();
@@ -47,15 +47,15 @@ public class GuideController : MonoBehaviour {
 		return touchPosWorld;
 	}
 	
-	bool insideReplayButton(){
+	bool insideBackButton(){
 		Vector2 buttonSize = backButton.renderer.bounds.size;               // Get y and x offset of the button sprite.
 		
 		Vector3 spritePos = backButton.transform.position;                  // Get position of the sprite.
 		Vector3 fingerPos = CastRayToWorld(); 
 		
-		Vector3 playerOffset = fingerPos - spritePos;                   // Find the position of the touch relative to the center of the sprite.
+		Vector3 touchOffset = fingerPos - spritePos;                   // Find the position of the touch relative to the center of the sprite.
 		
-		if(Mathf.Abs(playerOffset.x) < buttonSize.x / 2 && Mathf.Abs(playerOffset.y) < buttonSize.y / 2){            // The touch is within the sprite.
+		if(Mathf.Abs(touchOffset.x) < buttonSize.x / 2 && Mathf.Abs(touchOffset.y) < buttonSize.y / 2){            // The touch is within the sprite.
 			return true;
 		}
 		

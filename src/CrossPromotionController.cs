@@ -182,8 +182,7 @@ public class CrossPromotionController : MonoBehaviour {
 		if (cp_version > 0) {
 			StartCoroutine(DownloadAndCache(cp_version));
 		} else {
-			var dlcpv = new WWW(CP_VERSION_URL);
-			StartCoroutine(RequestCPVersion(dlcpv));
+			StartCoroutine(RequestCPVersion(new WWW(CP_VERSION_URL)));
 		}
 	}
 	

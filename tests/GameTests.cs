@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Scene 1: the game (jobs 9 to 14).</summary>
+/// <summary>Scene 1: the game.</summary>
 public class GameTests
 {
     private static readonly Dictionary<string, int> previewValues = new Dictionary<string, int> { { "#007E78", 1 }, { "#CE4B1C", 2 }, { "#FFFFFF", 3 } };

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Scene 0: the menu (jobs 1 to 8).</summary>
+/// <summary>Scene 0: the menu.</summary>
 public class MenuTests
 {
     [Fact]

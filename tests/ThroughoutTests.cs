@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Scene 2, the guide (job 15), and what runs throughout (jobs 16 to 18).</summary>
+/// <summary>Scene 2, the guide, and what runs throughout.</summary>
 public class ThroughoutTests
 {
     [Fact]

@@ -138,8 +138,8 @@ public class GameController : MonoBehaviour {
 			if (restartDialog.activeSelf == true || exitDialog.activeSelf == true) {
 				return;
 			}
-			Vector3 ray = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			RaycastHit2D[] hits = Physics2D.RaycastAll(ray, Vector2.zero);
+			Vector3 touchPosWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			RaycastHit2D[] hits = Physics2D.RaycastAll(touchPosWorld, Vector2.zero);
 			foreach (RaycastHit2D hit in hits){
 				if (hit.collider != null){
 					// Game-over box buttons are tested first and take priority over the other buttons.
@@ -499,8 +499,8 @@ public class GameController : MonoBehaviour {
 	}
 	
 	private bool insideReplayButton(){
-		Vector3 ray = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		RaycastHit2D[] hits = Physics2D.RaycastAll(ray, Vector2.zero);
+		Vector3 touchPosWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+		RaycastHit2D[] hits = Physics2D.RaycastAll(touchPosWorld, Vector2.zero);
 		foreach (RaycastHit2D hit in hits){
 			if (hit.collider != null){
 				if(hit.collider.gameObject == replayButton){

@@ -152,23 +152,23 @@ public class GameController : MonoBehaviour {
 						overMainMenuText.GetComponent<TextMesh>().color = REPLAY_PRESS;
 						return;
 					}
-						if(hit.collider.gameObject == replayButton){
-							_restartPressed = true;
-							replayButton.renderer.material.SetColor("_EmisColor", REPLAY_PRESS);
-							return;
-						}
-						
-						if(hit.collider.gameObject == undoButton){
-							_undoPressed = true;
-							undoButton.renderer.material.SetColor("_EmisColor", REPLAY_PRESS);
-							return;
-						}
-						
-						if(hit.collider.gameObject == backButton){
-							_backPressed = true;
-							backButton.renderer.material.SetColor("_EmisColor", REPLAY_PRESS);
-							return;
-						}
+					if(hit.collider.gameObject == replayButton){
+						_restartPressed = true;
+						replayButton.renderer.material.SetColor("_EmisColor", REPLAY_PRESS);
+						return;
+					}
+					
+					if(hit.collider.gameObject == undoButton){
+						_undoPressed = true;
+						undoButton.renderer.material.SetColor("_EmisColor", REPLAY_PRESS);
+						return;
+					}
+					
+					if(hit.collider.gameObject == backButton){
+						_backPressed = true;
+						backButton.renderer.material.SetColor("_EmisColor", REPLAY_PRESS);
+						return;
+					}
 				}
 			}
 			// A press that hits no button starts a swipe.

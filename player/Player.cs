@@ -12,8 +12,8 @@ public class Player
     /// <summary>Simulated time a command runs: enough for the 1 s game-over delay and the animations.</summary>
     public const float Settle = 2f;
     private static readonly string[] levelNames = { "menu", "game", "guide" };
-    private static readonly Vector3 middle = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-    private static readonly Dictionary<string, Vector3> swipes = new Dictionary<string, Vector3>
+    public static readonly Vector3 middle = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+    public static readonly Dictionary<string, Vector3> swipes = new Dictionary<string, Vector3>
     {
         { "up", new Vector3(0, 100, 0) }, { "down", new Vector3(0, -100, 0) },
         { "left", new Vector3(-100, 0, 0) }, { "right", new Vector3(100, 0, 0) },

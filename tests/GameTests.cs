@@ -39,9 +39,8 @@ public class GameTests
     public void SwipesSlideTilesAddThePreviewedTileAndCountMoves()
     {
         Session s = NewGame();
-        Vector3 middle = new Vector3(360, 640, 0);
-        Engine.Press(middle);
-        Engine.Release(middle + new Vector3(40, -40, 0));
+        Engine.Press(Player.middle);
+        Engine.Release(Player.middle + new Vector3(40, -40, 0));
         int[] before = s.Tiles();
         s.Do("wait 1");
         Assert.Equal(before, s.Tiles());
@@ -52,9 +51,8 @@ public class GameTests
         {
             List<int[]> board = s.Board();
             int moves = s.Number("MOVES"), score = s.Number("SCORE"), next = Preview(s);
-            string direction = directions[i % 4];
-            Engine.Press(middle);
-            Engine.Release(middle + new Vector3(direction == "left" ? -100 : direction == "right" ? 100 : 0, direction == "up" ? 100 : direction == "down" ? -100 : 0, 0));
+            Engine.Press(Player.middle);
+            Engine.Release(Player.middle + Player.swipes[directions[i % 4]]);
             for (int frame = 0; frame < 10; frame++) Engine.Frame();
             grown |= Engine.objects.Any(o => o.name == "Tile(Clone)" && o.transform.localScale.x < 1.25f);
             s.Do("wait 1");
